@@ -68,12 +68,14 @@ public class main : MonoBehaviour {
 	void FirstCheckOnAdj(GameObject _tile)
 	{
 		var clickedTile_Color =_tile.GetComponent<MeshRenderer>().material.color;
+		_tile.GetComponent<tile> ().visited = true;
 		var adj=_tile.GetComponent<tile>().mL_Adj;
 		foreach (GameObject adjTile in adj) {
 			
 			var color = adjTile.GetComponent<MeshRenderer> ().material.color;
 			var visit = adjTile.GetComponent<tile> ().visited;
 			if (color == clickedTile_Color && !visit) {
+				adjTile.GetComponent<tile> ().visited = true;
 				mL_Selected.Add(adjTile);
 				TraverseRecursively (adjTile, clickedTile_Color);
 			}
@@ -99,8 +101,6 @@ public class main : MonoBehaviour {
 		bFirstRun = false;
 	
 		Color color=Color.black;
-		// The move is spent before the check below, so with 1 move left the click uses it without
-		// recolouring anything.
 		moves--;
 		switch (_ref.name) {
 		case "Button":
@@ -135,7 +135,11 @@ public class main : MonoBehaviour {
 		// The count is taken before the loop, so tiles added during the loop are not recoloured in
 		// this click but do belong to the region next time.
 		int max = mL_Selected.Count;
-		if (moves > 0) {
+		//mark the region visited so that it is not added again
+		foreach (var item in mL_Selected) {
+			item.GetComponent<tile>().visited=true;
+		}
+		if (moves >= 0) {
 			//runs untill all are selected
 			for (int i = 0; i < max; i++) {
 				var item = mL_Selected [i];

@@ -16,6 +16,20 @@ public class GameTests {
 
 	static bool OnScreen (Button button) => button.gameObject.activeSelf;
 
+	// Paints the board, one letter a tile as Program.Board prints it.
+	static void Paint (string board) {
+		var tiles = Program.Tiles ().ToArray ();
+		for (int i = 0; i < tiles.Length; i++)
+			tiles [i].ChangeColor (Program.colours ["BCWGRY".IndexOf (board [i])]);
+	}
+
+	static void Play (string button, string board, int moves, double score) {
+		Assert.True (Program.Click (button));
+		Assert.Equal (board, Program.Board ());
+		Assert.Equal (moves.ToString (), Program.Label (game.counter));
+		Assert.Equal (score, double.Parse (Program.Label (game.ScoreDisplay)), 3);
+	}
+
 	static Button[] ColourButtons => new[] { game.btn1, game.btn2, game.btn3, game.btn4, game.btn5, game.btn6 };
 
 	[Fact]
@@ -35,6 +49,18 @@ public class GameTests {
 			}
 		Assert.False (OnScreen (game.NextLevelButton));
 		Assert.All (ColourButtons, b => Assert.True (OnScreen (b)));
+	}
+
+	[Fact]
+	public void ColourMoveFloodsTheRegionAndScoresItsTiles () {
+		Program.Click ("Reset");
+		Paint ("BBGR" + "GBRR" + "WGGY");
+		Play ("Button (3)", "GGGR\nGGRR\nWGGY", 2, 0.3);
+		Assert.Equal (Color.green, game.btn4.colors.normalColor);
+		Assert.Equal (Color.green, game.btn4.colors.highlightedColor);
+		Play ("Button (4)", "RRRR\nRRRR\nWRRY", 1, 1.0);
+		Play ("Button (2)", "WWWW\nWWWW\nWWWY", 0, 2.0);
+		Play ("Button (5)", "WWWW\nWWWW\nWWWY", -1, 2.0);
 	}
 
 	[Fact]
