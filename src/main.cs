@@ -201,8 +201,8 @@ public class main : MonoBehaviour {
 		// Leftover moves carry over as spare moves before moves is reset below.
 		sparemoves+=moves;
 		Debug.Log("Round "+rounds+" Spare moves :"+sparemoves);
-		// The score is replaced, not added to: 3 leftover moves gives 300.
-		playerScore=(moves)*100;
+		// Each leftover move adds 100 to the score: 3 leftover moves add 300.
+		playerScore+=(moves)*100;
 		// Each round starts with one move fewer than the first; after 4 rounds a level with 20
 		// moves starting gives 16.
 		moves = moves_savedForRestart-rounds;
@@ -270,13 +270,6 @@ public class main : MonoBehaviour {
 		if(ExtraLivesButton)
 			ExtraLivesButton.GetComponentInChildren<Text>().text=(sparemoves).ToString();
 
-		// Losing is checked before winning, so a winning move that uses the last move still counts
-		// as a loss.
-		if (moves <= 0 && gameRunning== true)
-		{
-			Debug.Log ("YOU LOSE");
-			gameRunning = false;
-		}
 
 
 
@@ -336,6 +329,13 @@ public class main : MonoBehaviour {
 				btn5.gameObject.SetActive (false);
 				btn6.gameObject.SetActive (false);
 			}
+		}
+
+		// Losing is checked after winning, so a winning move that uses the last move still wins.
+		if (moves <= 0 && gameRunning== true)
+		{
+			Debug.Log ("YOU LOSE");
+			gameRunning = false;
 		}
 	}
 

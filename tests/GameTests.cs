@@ -1,5 +1,7 @@
 // The jobs of the game, played through the example's scene, frame and clicks. One game lives in the
 // process (main keeps its lists static), so every game test begins with a click on Reset.
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,6 +31,16 @@ public class GameTests {
 		Assert.Equal (moves.ToString (), Program.Label (game.counter));
 		Assert.Equal (score, double.Parse (Program.Label (game.ScoreDisplay)), 3);
 	}
+
+	// A new board won in two of the three moves, scoring 0.1 and 0.2.
+	static void Win () {
+		Program.Click ("Reset");
+		Paint ("BRGG" + "GGGG" + "GGGG");
+		Program.Click ("Button (4)");
+		Program.Click ("Button (3)");
+	}
+
+	static GameObject[] Tiles () => Program.Tiles ().Select (t => t.gameObject).ToArray ();
 
 	static Button[] ColourButtons => new[] { game.btn1, game.btn2, game.btn3, game.btn4, game.btn5, game.btn6 };
 
@@ -61,6 +73,69 @@ public class GameTests {
 		Play ("Button (4)", "RRRR\nRRRR\nWRRY", 1, 1.0);
 		Play ("Button (2)", "WWWW\nWWWW\nWWWY", 0, 2.0);
 		Play ("Button (5)", "WWWW\nWWWW\nWWWY", -1, 2.0);
+	}
+
+	[Fact]
+	public void ABoardOfOneColourWinsAndRunningOutOfMovesLoses () {
+		Program.Click ("Reset");
+		Paint ("BRWG" + "GGGG" + "GGGG");
+		Program.Click ("Button (4)");
+		Program.Click ("Button (2)");
+		Play ("Button (3)", "GGGG\nGGGG\nGGGG", 0, 0.6);
+		Assert.True (OnScreen (game.NextLevelButton));
+		Assert.All (ColourButtons, b => Assert.False (OnScreen (b)));
+
+		var log = new StringWriter ();
+		Console.SetOut (log);
+		Program.Click ("Reset");
+		Paint ("BRWG" + "GGGG" + "GGGG");
+		Program.Click ("Button (4)");
+		Program.Click ("Button (2)");
+		Play ("Button (5)", "YYYG\nGGGG\nGGGG", 0, 0.6);
+		Assert.Contains ("YOU LOSE", log.ToString ());
+		Assert.False (OnScreen (game.NextLevelButton));
+	}
+
+	[Fact]
+	public void NextLevelKeepsTheScoreAndSparesTheLeftoverMoves () {
+		Win ();
+		var old = Tiles ();
+		Assert.True (Program.Click ("Next level"));
+		Assert.Equal ("1", Program.Label (game.ExtraLivesButton));
+		Assert.Equal (100.3, double.Parse (Program.Label (game.ScoreDisplay)), 3);
+		Assert.Equal ("2", Program.Label (game.counter));
+		Assert.Equal (12, Tiles ().Length);
+		Assert.Empty (Tiles ().Intersect (old));
+		Assert.Equal (2 * 17, Program.Tiles ().Sum (t => t.mL_Adj.Count));
+		Assert.False (OnScreen (game.NextLevelButton));
+		Assert.All (ColourButtons, b => Assert.True (OnScreen (b)));
+	}
+
+	[Fact]
+	public void ResetStartsTheGameAgain () {
+		Win ();
+		Program.Click ("Next level");
+		var old = Tiles ();
+		Assert.True (Program.Click ("Reset"));
+		Assert.Equal ("3", Program.Label (game.counter));
+		Assert.Equal ("0", Program.Label (game.ScoreDisplay));
+		Assert.Equal ("0", Program.Label (game.ExtraLivesButton));
+		Assert.Equal (0, game.rounds);
+		Assert.Equal (12, Tiles ().Length);
+		Assert.Empty (Tiles ().Intersect (old));
+	}
+
+	[Fact]
+	public void ExtraLivesTurnASpareMoveIntoAMove () {
+		Program.Click ("Reset");
+		Assert.True (Program.Click ("Extra lives"));
+		Assert.Equal ("3", Program.Label (game.counter));
+		Assert.Equal ("0", Program.Label (game.ExtraLivesButton));
+		Win ();
+		Program.Click ("Next level");
+		Program.Click ("Extra lives");
+		Assert.Equal ("3", Program.Label (game.counter));
+		Assert.Equal ("0", Program.Label (game.ExtraLivesButton));
 	}
 
 	[Fact]
