@@ -208,6 +208,8 @@ public class main : MonoBehaviour {
 		moves = moves_savedForRestart-rounds;
 		ScoreDisplay.GetComponentInChildren<Text>().text=playerScore.ToString();
 		foreach (var item in mL_Map) {
+			// Destroy waits for the end of the frame; hidden, the old tile is not linked by the new ones.
+			item.SetActive (false);
 			Destroy (item);
 		}
 
@@ -239,6 +241,7 @@ public class main : MonoBehaviour {
 		sparemoves = 0;
 		playerScore = 0;
 		foreach (var item in mL_Map) {
+			item.SetActive (false);
 			Destroy (item);
 		}
 

@@ -11,6 +11,7 @@ public class tile : MonoBehaviour {
 	float raycastDist=0.7f;
 	public bool visited;
 	public List<GameObject> mL_Adj = new List<GameObject>();
+	Material newMaterial;
 	// Use this for initialization
 	void Start () {
 		// Random.Range with ints excludes the upper bound, so 0..5 picks one of six colours and
@@ -43,7 +44,7 @@ public class tile : MonoBehaviour {
 
 		// Each tile gets its own material so changing one tile's colour leaves the others as they
 		// are.
-		Material newMaterial = new Material (Shader.Find("Diffuse"));
+		newMaterial = new Material (Shader.Find("Diffuse"));
 		newMaterial.color = color;
 		GetComponent<MeshRenderer> ().material = newMaterial;
 	}
@@ -51,6 +52,11 @@ public class tile : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
+	}
+
+	// The material was made for this tile alone, so it goes with the tile.
+	void OnDestroy () {
+		Destroy (newMaterial);
 	}
 
 	public void ChangeColor(Color _color)

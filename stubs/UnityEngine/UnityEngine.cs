@@ -90,7 +90,7 @@ namespace UnityEngine {
 		public static Shader Find (string name) => new Shader ();
 	}
 
-	public class Material {
+	public class Material : Object {
 		public Color color;
 		public Material (Shader shader) { }
 	}
