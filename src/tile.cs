@@ -79,15 +79,13 @@ public class tile : MonoBehaviour {
 		{
 			{mL_Adj.Add (hit.transform.gameObject);}
 		}
-		// Vector3.left negated points right, so the left and right rays are swapped in name only;
-		// both directions are still covered.
-		var left=		Physics.Raycast (transform.position, -Vector3.left, out hit, raycastDist);
-		if(left && hit.transform.gameObject)
+		var right=		Physics.Raycast (transform.position, -Vector3.left, out hit, raycastDist);
+		if(right && hit.transform.gameObject)
 		{
 			{mL_Adj.Add (hit.transform.gameObject);}
 		}
-		var right=		Physics.Raycast (transform.position, Vector3.left, out hit, raycastDist);
-		if(right && hit.transform.gameObject)
+		var left=		Physics.Raycast (transform.position, Vector3.left, out hit, raycastDist);
+		if(left && hit.transform.gameObject)
 		{
 			{mL_Adj.Add (hit.transform.gameObject);}
 		}
