@@ -14,7 +14,7 @@ public class RunGame : MonoBehaviour {
 				var cube=GameObject.CreatePrimitive(PrimitiveType.Cube);
 				cube.AddComponent<Rigidbody>();
 				cube.AddComponent<tile>();
-				cube.transform.position = new Vector3 ((float)y, (float)x, 0);
+				cube.transform.position = new Vector3 (y, x, 0);
 			}
 		}
 	}

@@ -202,7 +202,7 @@ public class main : MonoBehaviour {
 		sparemoves+=moves;
 		Debug.Log("Round "+rounds+" Spare moves :"+sparemoves);
 		// Each leftover move adds 100 to the score: 3 leftover moves add 300.
-		playerScore+=(moves)*100;
+		playerScore+=moves*100;
 		// Each round starts with one move fewer than the first; after 4 rounds a level with 20
 		// moves starting gives 16.
 		moves = moves_savedForRestart-rounds;
@@ -271,7 +271,7 @@ public class main : MonoBehaviour {
 		if(ScoreDisplay)
 			ScoreDisplay.GetComponentInChildren<Text>().text= playerScore.ToString();
 		if(ExtraLivesButton)
-			ExtraLivesButton.GetComponentInChildren<Text>().text=(sparemoves).ToString();
+			ExtraLivesButton.GetComponentInChildren<Text>().text=sparemoves.ToString();
 
 
 
@@ -379,8 +379,7 @@ public class main : MonoBehaviour {
 	//puts all files in the list
 	public static void LoadGOListAtPath(string _path, List<GameObject> _list, string _ext)
 	{
-		string resourcePath = _path;	
-		var directory = new DirectoryInfo(resourcePath);
+		var directory = new DirectoryInfo(_path);
 		if (!directory.Exists)
 			return;
 		var myFile = directory.GetFiles("*.*");
